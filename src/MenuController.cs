@@ -146,7 +146,7 @@ public class MenuController : MonoBehaviour
         _lastXPosition += 12;
         // Parented under Window, so the position that counts is the local one set on the next
         // line.
-        GameObject otherWindow = (GameObject)Instantiate(WindowPrefab, new Vector3(_lastXPosition, 0, 0), Quaternion.identity, Window.transform);
+        GameObject otherWindow = Instantiate(WindowPrefab, new Vector3(_lastXPosition, 0, 0), Quaternion.identity, Window.transform);
         otherWindow.transform.localPosition = new Vector3(_lastXPosition, 0, 0);
 
         StaticValues.windowControllers.Add(otherWindow.GetComponentInChildren<WindowController>());

@@ -18,10 +18,10 @@ public class Object
     public static T[] FindObjectsOfType<T>() => SceneManager.roots.Where(r => r.activeSelf).SelectMany(r => r.GetComponentsInChildren<T>()).ToArray();
 
     // A field that points into the copied tree points at the copy; arrays and lists are new.
-    public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
+    public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
     {
         var copies = new Dictionary<Object, Object>();
-        Clone((GameObject)original, copies);
+        Clone(original as GameObject, copies);
         foreach (Object copy in copies.Values)
             for (Type type = copy.GetType(); type != typeof(object); type = type.BaseType)
                 foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -30,7 +30,7 @@ public class Object
         root.transform.SetParent(parent);
         root.transform.SetPositionAndRotation(position, rotation);
         MonoBehaviour.Wake(root.GetComponentsInChildren<MonoBehaviour>());
-        return root;
+        return (T)(Object)root;
     }
 
     static void Clone(GameObject original, Dictionary<Object, Object> copies)
