@@ -153,10 +153,9 @@ public class MenuController : MonoBehaviour
 
 
 
-        float scale;
-        scale = FakeWindow.transform.localPosition.x;
-        Debug.Log(scale);
-        FakeWindow.transform.localPosition = new Vector3(scale + 12, 0, 0);
+        float fakeWindowX = FakeWindow.transform.localPosition.x;
+        Debug.Log(fakeWindowX);
+        FakeWindow.transform.localPosition = new Vector3(fakeWindowX + 12, 0, 0);
 
         Vector3 s = AllWindows.transform.localScale;
         // Each added window shrinks the whole row by 0.72; after three additions the scale is
@@ -174,21 +173,21 @@ public class MenuController : MonoBehaviour
     public void AnotherLevel(int _lvl)
     {
         ExistingWindow();
-        float scale = 0;
+        float allWindowsX = 0;
         switch (_lvl)
         {
             case 1:
-                scale = -4.5f;
+                allWindowsX = -4.5f;
                 break;
             case 2:
-                scale = -6.25f;
+                allWindowsX = -6.25f;
                 break;
             case 3:
-                scale = -6.75f;
+                allWindowsX = -6.75f;
                 break;
         }
         // Shifts the row left so the wider row stays centred; levels outside 1 to 3 use 0.
-        AllWindows.transform.localPosition = new Vector3(scale, 0, 0);
+        AllWindows.transform.localPosition = new Vector3(allWindowsX, 0, 0);
         CreateAnotherWindow(highestX);
     }
     void OffMothClick() { Moth.GetComponent<SpriteRenderer>().sprite = MothSprites[(int)EMothSprite.closeWings]; MothClick.SetActive(false); }
